@@ -8,6 +8,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using com.TalnoNor.Trading.commons.external;
 using Runtime.Script;
 using Runtime.Script.Charts;
 using TradeApi.History;
@@ -40,7 +42,32 @@ public static class Program
         }
 
         object part = Activator.CreateInstance(type);
-        return RunIndicator((IndicatorBuilder)part, bars, settings, options);
+        if (part is IndicatorBuilder indicator)
+            return RunIndicator(indicator, bars, settings, options);
+        if (!type.IsDefined(typeof(ExportableAttribute)))
+        {
+            Console.Error.WriteLine($"{args[0]}: neither an indicator nor an exported panel");
+            return 2;
+        }
+        return RunPanel((IExternalComponent)part);
+    }
+
+    /// <summary>Shows the panel in a host window (its grandparent), populates it once shown, and runs until the window closes.</summary>
+    private static int RunPanel(IExternalComponent component)
+    {
+        var host = new HostForm { Text = component.ComponentName, Size = new Size(450, 500) };
+        var frame = new Panel { Dock = DockStyle.Fill };
+        frame.Controls.Add(component.Content);
+        host.Controls.Add(frame);
+        host.Shown += (sender, e) => component.Populate();
+        // Mono's message loop misses the close of a hidden window, so the loop here watches the window itself.
+        host.Show();
+        while (!host.IsDisposed)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(10);
+        }
+        return 0;
     }
 
     private static Func<string, Type> FindType(string name) => file =>
