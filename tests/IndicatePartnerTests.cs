@@ -1,32 +1,11 @@
 using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
 public class IndicatePartnerTests
 {
-    /// <summary>Opens the panel as the README does, and acts on its dialog once it shows; gives what was printed.</summary>
-    private static string Run(Action<Form> act)
-    {
-        // A timer, not Application.Idle: its ticks also wake the window's loop once the dialog closes.
-        using (var timer = new Timer { Interval = 50 })
-        {
-            bool acted = false;
-            timer.Tick += (sender, e) =>
-            {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Name == "IndicatePartnerForm" && form.Visible);
-                if (dialog == null || acted)
-                    return;
-                acted = true;
-                act(dialog);
-            };
-            timer.Start();
-            var (code, output) = Terminal.Main("IndicatePartner.IndicatePartnerPanel");
-            Assert.Equal(0, code);
-            return output;
-        }
-    }
+    private static string Run(Action<Form> act) => Terminal.Panel(form => form.Name == "IndicatePartnerForm", act, "IndicatePartner.IndicatePartnerPanel");
 
     private static void Click(Form dialog, string button) => ((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 // The runner's output and the panels' windows are shared by the whole process.
@@ -45,4 +46,28 @@ static class Terminal
         string[][] lines = output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(line => line.TrimEnd('\r').Split('\t')).ToArray();
         return lines.Skip(1).Select(cells => lines[0].Zip(cells, (name, cell) => (name, cell)).ToDictionary(p => p.name, p => p.cell)).ToList();
     }
+
+    /// <summary>Runs a panel as the README does and acts once on the first shown form that matches; gives what was printed.</summary>
+    public static string Panel(Func<Form, bool> match, Action<Form> act, params string[] args)
+    {
+        // A timer, not Application.Idle: its ticks also wake the window's loop once a window closes.
+        using (var timer = new Timer { Interval = 50 })
+        {
+            bool acted = false;
+            timer.Tick += (sender, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.Visible && match(open));
+                if (form == null || acted)
+                    return;
+                acted = true;
+                act(form);
+            };
+            timer.Start();
+            var (code, output) = Main(args);
+            Assert.Equal(0, code);
+            return output;
+        }
+    }
+
+    public static T Find<T>(Control root) where T : Control => root as T ?? root.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(found => found != null);
 }

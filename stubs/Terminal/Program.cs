@@ -10,6 +10,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using com.TalnoNor.Trading.commons.external;
+using com.TradeTerminal.Trading.cache.PTAXData;
+using com.TradeTerminal.Trading.commons.external;
+using ExportableAttribute = com.TalnoNor.Trading.commons.external.ExportableAttribute;
+using MainMenuExportableAttribute = com.TradeTerminal.Trading.commons.external.ExportableAttribute;
 using Runtime.Script;
 using Runtime.Script.Charts;
 using TradeApi.History;
@@ -41,25 +45,32 @@ public static class Program
                 bars = args[i];
         }
 
+        if (options.TryGetValue("--ptax", out string ptax))
+            PtaxDataSource.FilePath = ptax;
+
         object part = Activator.CreateInstance(type);
         if (part is IndicatorBuilder indicator)
             return RunIndicator(indicator, bars, settings, options);
-        if (!type.IsDefined(typeof(ExportableAttribute)))
-        {
-            Console.Error.WriteLine($"{args[0]}: neither an indicator nor an exported panel");
-            return 2;
-        }
-        return RunPanel((IExternalComponent)part);
+        if (type.IsDefined(typeof(ExportableAttribute)) && part is IExternalComponent component)
+            return RunPanel(component.ComponentName, component.Content, component.Populate);
+        if (type.IsDefined(typeof(MainMenuExportableAttribute)) && part is IExternalComponentInMainMenu menuComponent)
+            return RunPanel(menuComponent.ComponentName, menuComponent.Content, () =>
+            {
+                menuComponent.Populate();
+                menuComponent.Localize(CultureInfo.CurrentCulture.Name);
+            });
+        Console.Error.WriteLine($"{args[0]}: neither an indicator nor an exported panel");
+        return 2;
     }
 
     /// <summary>Shows the panel in a host window (its grandparent), populates it once shown, and runs until the window closes.</summary>
-    private static int RunPanel(IExternalComponent component)
+    private static int RunPanel(string title, Control content, Action populate)
     {
-        var host = new HostForm { Text = component.ComponentName, Size = new Size(450, 500) };
+        var host = new HostForm { Text = title, Size = new Size(450, 500) };
         var frame = new Panel { Dock = DockStyle.Fill };
-        frame.Controls.Add(component.Content);
+        frame.Controls.Add(content);
         host.Controls.Add(frame);
-        host.Shown += (sender, e) => component.Populate();
+        host.Shown += (sender, e) => populate();
         // Mono's message loop misses the close of a hidden window, so the loop here watches the window itself.
         host.Show();
         while (!host.IsDisposed)
