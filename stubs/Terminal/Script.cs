@@ -129,7 +129,7 @@ namespace Runtime.Script.Lang
         {
             while (values.Count < data.Count)
                 values.Add(0);
-            return data.Count - 1 - offset;
+            return data.Index(offset);
         }
     }
 
@@ -183,16 +183,16 @@ namespace TradeApi.Statements
         /// <summary>Adds a stamp on its bar; a colour stamp replaces that bar's colour stamp.</summary>
         public void Set(BarStamp stamp)
         {
-            int bar = data.Count - 1 - stamp.Offset;
+            int bar = data.Index(stamp.Offset);
             if (stamp is BarStampColor)
                 stamps.RemoveAll(s => s.Bar == bar && s.Stamp is BarStampColor);
             stamps.Add((bar, stamp));
         }
 
         /// <summary>Clears every stamp on the bars from offset <paramref name="from"/> to offset <paramref name="to"/>, both included.</summary>
-        public void Remove(int from, int to) => stamps.RemoveAll(s => s.Bar >= data.Count - 1 - from && s.Bar <= data.Count - 1 - to);
+        public void Remove(int from, int to) => stamps.RemoveAll(s => s.Bar >= data.Index(from) && s.Bar <= data.Index(to));
 
-        public IEnumerable<BarStamp> On(int offset) => stamps.Where(s => s.Bar == data.Count - 1 - offset).Select(s => s.Stamp);
+        public IEnumerable<BarStamp> On(int offset) => stamps.Where(s => s.Bar == data.Index(offset)).Select(s => s.Stamp);
     }
 }
 
@@ -277,13 +277,16 @@ namespace TradeApi.History
         public int Count => bars.Count;
         public HistoricalRequest HistoricalRequest { get; set; }
 
+        /// <summary>The position, oldest first, of the bar at an offset (0 the newest).</summary>
+        internal int Index(int offset) => Count - 1 - offset;
+
         public void Add(DateTime timeUtc, double open, double high, double low, double close) => bars.Add((timeUtc, open, high, low, close));
 
-        public DateTime GetTimeUtc(int offset) => bars[Count - 1 - offset].Time;
-        public double GetOpen(int offset) => bars[Count - 1 - offset].Open;
-        public double GetHigh(int offset) => bars[Count - 1 - offset].High;
-        public double GetLow(int offset) => bars[Count - 1 - offset].Low;
-        public double GetClose(int offset) => bars[Count - 1 - offset].Close;
+        public DateTime GetTimeUtc(int offset) => bars[Index(offset)].Time;
+        public double GetOpen(int offset) => bars[Index(offset)].Open;
+        public double GetHigh(int offset) => bars[Index(offset)].High;
+        public double GetLow(int offset) => bars[Index(offset)].Low;
+        public double GetClose(int offset) => bars[Index(offset)].Close;
 
         public double GetValue(PriceType type, int offset)
         {
