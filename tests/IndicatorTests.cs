@@ -9,6 +9,14 @@ public class ContaBarrasTests
     {
         var rows = Terminal.Rows("ContaBarras.ContaBarras", Terminal.Bars(Terminal.TwoDays));
         Assert.Equal(new[] { "", "2@13.1", "3@12.6", "1@10.1", "2@11.1", "3@10.8" }, rows.Select(row => row["stamps"]));
+
+        // A first update that finds the whole history loaded numbers every bar the same way.
+        var indicator = new ContaBarras.ContaBarras();
+        foreach (string[] bar in Terminal.TwoDays.Select(row => row.Split(',')))
+            indicator.HistoryDataSeries.Add(DateTime.Parse(bar[0]), double.Parse(bar[1]), double.Parse(bar[2]), double.Parse(bar[3]), double.Parse(bar[4]));
+        indicator.Init();
+        indicator.Update(TradeApi.Indicators.TickStatus.IsBar);
+        Assert.Equal(rows.Select(row => row["stamps"]), Enumerable.Range(0, 6).Reverse().Select(offset => string.Join(" ", indicator.BarStamps.On(offset))));
     }
 
     [Fact]

@@ -78,11 +78,11 @@ namespace ContaBarras{
             try{
                 if(Dias > 0 && HistoryDataSeries.GetTimeUtc(bar).Date < Inicio)
                     return;
-                Lines[0].SetValue(bar + 1, 0);
+                Lines[0].SetValue(1, bar);
                 if(HistoryDataSeries.GetTimeUtc(bar + 1).Date == HistoryDataSeries.GetTimeUtc(bar).Date){
-                    Lines[0].SetValue(Lines[0].GetValue(bar + 1) + 1, 0);
+                    Lines[0].SetValue(Lines[0].GetValue(bar + 1) + 1, bar);
                 }else{
-                    Lines[0].SetValue(bar + 1, 0);
+                    Lines[0].SetValue(1, bar);
                 }
                 
                 // Cleared before the odd/even filter, so a repeated call on bar 0 replaces its
@@ -102,6 +102,7 @@ namespace ContaBarras{
         public override void Complete()
         {            
             BarStamps.Remove(HistoryDataSeries.Count, 0);
+            font.Dispose();
             font = null;
         }
     }
