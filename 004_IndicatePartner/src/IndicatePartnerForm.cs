@@ -53,9 +53,9 @@ namespace IndicatePartner
 
                 indicatePartnerMessage.SetInformationMessageBase(informationMessagebase);
 
-                // If the cache or the connection is null, nothing is sent and the success message
-                // below is still shown.
-                ServiceLocator.GetInstance().SelectedTradingSystem.DCache?.GetTradingConnection()?.SendMessageToVendor(indicatePartnerMessage);
+                // Without a cache or a connection nothing is sent; the catch below reports that as
+                // an error.
+                (ServiceLocator.GetInstance().SelectedTradingSystem.DCache?.GetTradingConnection() ?? throw new InvalidOperationException("No connection")).SendMessageToVendor(indicatePartnerMessage);
 
                 MessageDialog.Show(Translator.LocalizeMessage("screen.email.success"), Translator.LocalizeMessage("screen.email.info"),
                     MessageBoxButtons.OK, AdvancedMessageBoxIcon.Zircon, true, null, null, true);

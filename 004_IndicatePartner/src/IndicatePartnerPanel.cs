@@ -65,6 +65,7 @@ namespace IndicatePartner
             // dialog then closes the host window.
             partnerForm.FormClosed += IndicatePartnerForm_FormClosed;
             partnerForm.ShowDialog();           
+            partnerForm.Dispose();
         }
 
         private void IndicatePartnerForm_FormClosed(object sender, FormClosedEventArgs e)

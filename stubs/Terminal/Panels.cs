@@ -134,9 +134,10 @@ namespace com.TalnoNor.Trading.commons.messages
 
     public class DataCache
     {
-        private readonly TradingConnection connection = new TradingConnection();
+        /// <summary>Null while the terminal has no connection to the broker.</summary>
+        public TradingConnection Connection { get; set; } = new TradingConnection();
 
-        public TradingConnection GetTradingConnection() => connection;
+        public TradingConnection GetTradingConnection() => Connection;
     }
 
     /// <summary>The connection to the broker's server, whose stand-in prints each message it is sent.</summary>
