@@ -19,6 +19,18 @@ public class GaltaRaTests
         Assert.Equal("Max. previous@5.3 Min. previous@5.05 Futuro P1 current@5.41 Futuro P2 current@5.42 Futuro P3 current@5.43 Futuro P4 current@5.44 PTAX fut. current@5.45",
             rows[3]["stamps"]);
         Assert.All(rows.Where((row, i) => i != 3), row => Assert.Equal("", row["stamps"]));
+
+        // A value that the cache sends after a paint is labelled on the next paint, without a scroll.
+        com.TradeTerminal.Trading.cache.PTAXData.PtaxDataSource.FilePath = Terminal.File(new[] { "date,point,commercial,future,casado" });
+        var indicator = new GaltaRa.GaltaRa();
+        indicator.HistoryDataSeries.Add(new System.DateTime(2026, 12, 2, 10, 0, 0), 9.5, 10, 9, 9.8);
+        indicator.Init();
+        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.UpdateLine(QuaneLioLineType.PTAX_CURRENT, 5.45);
+        indicator.Refresh();
+        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.Complete();
+        Assert.Equal("PTAX fut. current@5.45", string.Join(" ", indicator.BarStamps.On(0)));
     }
 
     private class Recorder : IQuaneLioIndicator

@@ -40,6 +40,10 @@ namespace GaltaRa
         private double P4Current = 0;
         private double PTAXFutCurrent = 0;
         private bool isCalculated = false;
+        /// <summary>
+        /// Set by Refresh, so the next paint draws the labels again with the new values.
+        /// </summary>
+        private bool isRefreshed = false;
 
         private Font font;
 
@@ -137,6 +141,7 @@ namespace GaltaRa
             }
 
             isCalculated = true;
+            isRefreshed = true;
         }
 
         private void SetValues(Int32 index)
@@ -183,15 +188,16 @@ namespace GaltaRa
             Int32 index = HistoryDataSeries.FindInterval(currentDate);
 
             // Проверка идет расчет заново
-            if (index == prevOffset)
+            if (index == prevOffset && !isRefreshed)
                 return;
+            isRefreshed = false;
 
             // Очистить предыдущие данные
             if (prevOffset != -1)
                 BarStamps.Remove(prevOffset, 0);
 
-            // Labels are rebuilt only when the leftmost visible bar changes. The old ones are
-            // removed first so each line keeps a single label.
+            // Labels are rebuilt only when the leftmost visible bar or the values change. The old
+            // ones are removed first so each line keeps a single label.
             prevOffset = index;
 
             DrawText(MAX_PREV, index);
