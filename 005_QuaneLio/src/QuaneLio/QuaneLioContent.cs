@@ -115,14 +115,14 @@ namespace QuaneLio
 		}
 
 		/// <summary>
-		/// The date list is rebuilt from scratch on every load. latestDate is not reset, so it only
-		/// ever moves forward across loads. With loads of {1 Mar, 3 Mar} and then {2 Mar} it stays
-		/// 3 Mar.
+		/// The date list and latestDate are rebuilt from scratch on every load. With loads of
+		/// {1 Mar, 3 Mar} and then {2 Mar}, 2 Mar is selected.
 		/// </summary>
 		private void PTAXDataLoaded(List<PtaxRecord> pTAXDataList)
 		{
 			comboBox.Items.Clear();
 			comboBox.SelectedItem = null;
+			latestDate = null;
 
 			for (int i = 0; i < pTAXDataList.Count; i++)
 			{
