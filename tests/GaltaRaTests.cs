@@ -29,8 +29,13 @@ public class GaltaRaTests
         indicator.UpdateLine(QuaneLioLineType.PTAX_CURRENT, 5.45);
         indicator.Refresh();
         indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
-        indicator.Complete();
         Assert.Equal("PTAX fut. current@5.45", string.Join(" ", indicator.BarStamps.On(0)));
+        // A new bar moves the labels to it, and none stays on the bar before.
+        indicator.HistoryDataSeries.Add(new System.DateTime(2026, 12, 2, 10, 15, 0), 9.8, 11, 9.5, 10.5);
+        indicator.Update(TradeApi.Indicators.TickStatus.IsBar);
+        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.Complete();
+        Assert.Equal(("PTAX fut. current@5.45", ""), (string.Join(" ", indicator.BarStamps.On(0)), string.Join(" ", indicator.BarStamps.On(1))));
     }
 
     private class Recorder : IQuaneLioIndicator

@@ -193,8 +193,10 @@ namespace GaltaRa
             isRefreshed = false;
 
             // Очистить предыдущие данные
+            // The labels are the only stamps, and a new bar moves them past prevOffset, so every
+            // bar is cleared.
             if (prevOffset != -1)
-                BarStamps.Remove(prevOffset, 0);
+                BarStamps.Remove(HistoryDataSeries.Count, 0);
 
             // Labels are rebuilt only when the leftmost visible bar or the values change. The old
             // ones are removed first so each line keeps a single label.
