@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaneLioDataIndicator;
+using Runtime.Script.Charts;
+using TradeApi.Indicators;
 using Xunit;
 
 public class GaltaRaTests
@@ -23,17 +26,17 @@ public class GaltaRaTests
         // A value that the cache sends after a paint is labelled on the next paint, without a scroll.
         com.TradeTerminal.Trading.cache.PTAXData.PtaxDataSource.FilePath = Terminal.File(new[] { "date,point,commercial,future,casado" });
         var indicator = new GaltaRa.GaltaRa();
-        indicator.HistoryDataSeries.Add(new System.DateTime(2026, 12, 2, 10, 0, 0), 9.5, 10, 9, 9.8);
+        indicator.HistoryDataSeries.Add(new DateTime(2026, 12, 2, 10, 0, 0), 9.5, 10, 9, 9.8);
         indicator.Init();
-        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.OnPaintChart(null, new PaintChartEventArgs());
         indicator.UpdateLine(QuaneLioLineType.PTAX_CURRENT, 5.45);
         indicator.Refresh();
-        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.OnPaintChart(null, new PaintChartEventArgs());
         Assert.Equal("PTAX fut. current@5.45", string.Join(" ", indicator.BarStamps.On(0)));
         // A new bar moves the labels to it, and none stays on the bar before.
-        indicator.HistoryDataSeries.Add(new System.DateTime(2026, 12, 2, 10, 15, 0), 9.8, 11, 9.5, 10.5);
-        indicator.Update(TradeApi.Indicators.TickStatus.IsBar);
-        indicator.OnPaintChart(null, new Runtime.Script.Charts.PaintChartEventArgs());
+        indicator.HistoryDataSeries.Add(new DateTime(2026, 12, 2, 10, 15, 0), 9.8, 11, 9.5, 10.5);
+        indicator.Update(TickStatus.IsBar);
+        indicator.OnPaintChart(null, new PaintChartEventArgs());
         indicator.Complete();
         Assert.Equal(("PTAX fut. current@5.45", ""), (string.Join(" ", indicator.BarStamps.On(0)), string.Join(" ", indicator.BarStamps.On(1))));
     }
