@@ -131,7 +131,7 @@ namespace elsaNor {
 					m_BarDatPri = false;
 					Lines["Alta"].SetValue(mVlrMax     , 0);
 					Lines["Baixa"].SetValue(mVlrMin    , 0);
-					Lines["Modo"].SetValue(mClose > mOpen_ ? 1 : -1, 0);
+					Lines["Modo"].SetValue(mClose > mOpen_ ? c_DirTenMod.c_DirTenAlt : c_DirTenMod.c_DirTenBai, 0);
 					return;
 				}
 
@@ -142,18 +142,18 @@ namespace elsaNor {
 				// In up mode "Alta" trails below price and "Baixa" is 0, and down mode is the
 				// mirror, so only one line is drawn. Either the close or the open crossing the
 				// previous bar's active line flips the mode.
-				if (mLstDir > 0d) {
+				if (mLstDir > c_DirTenMod.c_DirTenLat) {
 					if (mClose < mLstAlt || mOpen_ < mLstAlt) {
 						Lines["Alta"].SetValue(0d   , 0);
 						Lines["Baixa"].SetValue(mVlrMax  , 0);
-						Lines["Modo"].SetValue(-1d , 0);
+						Lines["Modo"].SetValue(c_DirTenMod.c_DirTenBai, 0);
 					} else {
 						// Unless i_InpRetOk_ is set, the support can only rise. With a previous
 						// Alta of 100 and an MA low of 98, Alta stays at 100.
 						mVlrMin = i_InpRetOk_ ? mVlrMin :   Math.Max(mVlrMin, mLstAlt);
 						Lines["Alta"].SetValue(mVlrMin, 0);
 						Lines["Baixa"].SetValue(0d  , 0);
-						Lines["Modo"].SetValue(1d , 0);
+						Lines["Modo"].SetValue(c_DirTenMod.c_DirTenAlt, 0);
 					}
 				}
 
@@ -162,14 +162,14 @@ namespace elsaNor {
 					if (mClose > mLstBai || mOpen_ > mLstBai) {
 						Lines["Alta"].SetValue  (mVlrMin , 0);
 						Lines["Baixa"].SetValue (0d      , 0);
-						Lines["Modo"].SetValue  (1d      , 0);
+						Lines["Modo"].SetValue  (c_DirTenMod.c_DirTenAlt, 0);
 					} else {
 						// Mirror of the rule above: unless i_InpRetOk_ is set, the resistance can
 						// only fall.
 						mVlrMax = i_InpRetOk_ ? mVlrMax :   Math.Min(mVlrMax, mLstBai);
 						Lines["Alta"].SetValue  (0d      , 0);
 						Lines["Baixa"].SetValue (mVlrMax , 0);
-						Lines["Modo"].SetValue  (-1d     , 0);
+						Lines["Modo"].SetValue  (c_DirTenMod.c_DirTenBai, 0);
 					}
 				}
 
