@@ -98,18 +98,18 @@ namespace Decision_Points
             // A new day is detected when the previous and current bars fall on different UTC
             // calendar dates, so the session boundary is UTC midnight, not the exchange's local
             // time.
-            bool vinteQuatro = (dtAnt.Date != dtAtu.Date);
+            bool novoDia = (dtAnt.Date != dtAtu.Date);
             double valAtu = barData.GetHigh(0);
             double valBaixo = barData.GetLow(0);
             // On a new day the running high and low restart from this bar; otherwise they carry
             // the previous bar's value. Example: previous running high 105, bar high 107 gives
             // 107.
-            double valNoite = vinteQuatro ? valAtu : Lines[m_BufLin__H].GetValue(1);
-            double valMErgulhado = vinteQuatro ? valBaixo :Lines[m_BufLin__L].GetValue(1);
-            double valLine2 = System.Math.Max(valNoite, valAtu);
-            double valLine3 = System.Math.Min(valMErgulhado, valBaixo);
+            double valMaxAnt = novoDia ? valAtu : Lines[m_BufLin__H].GetValue(1);
+            double valMinAnt = novoDia ? valBaixo :Lines[m_BufLin__L].GetValue(1);
+            double valMax = Math.Max(valMaxAnt, valAtu);
+            double valMin = Math.Min(valMinAnt, valBaixo);
 
-            if (vinteQuatro)
+            if (novoDia)
             {
                 Lines[m_BufLin_DO].SetValue(barData.GetOpen(0));
                 Lines[m_BufLin__H].SetValue(valAtu);
@@ -125,10 +125,10 @@ namespace Decision_Points
             // The open and previous close stay constant through the day, so they are copied
             // forward from the previous bar.
             Lines[m_BufLin_DO].SetValue(Lines[m_BufLin_DO].GetValue(1));
-            Lines[m_BufLin__H].SetValue(valLine2);
-            Lines[m_BufLin_DH].SetValue(valLine2);
-            Lines[m_BufLin__L].SetValue(valLine3);
-            Lines[m_BufLin_DL].SetValue(valLine3);
+            Lines[m_BufLin__H].SetValue(valMax);
+            Lines[m_BufLin_DH].SetValue(valMax);
+            Lines[m_BufLin__L].SetValue(valMin);
+            Lines[m_BufLin_DL].SetValue(valMin);
             Lines[m_BufLin_DC].SetValue(Lines[m_BufLin_DC].GetValue(1));
 
             // Index 0 is the newest bar. This walk rewrites today's earlier bars with the new high
@@ -142,7 +142,7 @@ namespace Decision_Points
                     Lines[m_BufLin_DH].SetValue(int.MaxValue, i);
                     break;
                 }
-                Lines[m_BufLin_DH].SetValue(valLine2, i);
+                Lines[m_BufLin_DH].SetValue(valMax, i);
             }
 
             for (int i = 1; i < barData.Count; ++i)
@@ -152,7 +152,7 @@ namespace Decision_Points
                     Lines[m_BufLin_DL].SetValue(int.MaxValue, i);
                     break;
                 }
-                Lines[m_BufLin_DL].SetValue(valLine3, i);
+                Lines[m_BufLin_DL].SetValue(valMin, i);
             }
 
             // The open and close lines never change within a day, so only the boundary mark is
