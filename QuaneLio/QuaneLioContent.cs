@@ -12,7 +12,7 @@ namespace QuaneLio
 	{
 		private Panel topPanel;
 		private AdvancedComboBox comboBox;
-		private PtaxDataSource _sniperData;
+		private PtaxDataSource _ptaxData;
 		private DateTime? latestDate;
 		private System.ComponentModel.IContainer components;
 
@@ -20,7 +20,7 @@ namespace QuaneLio
 		/// Null when nothing is selected or the selected entry does not hold a DateTime, so every
 		/// caller has to check for null.
 		/// </summary>
-		private System.Nullable<DateTime> SelectedDate => (comboBox.SelectedItem is ComboItem item && item.value is DateTime dateTime) ? dateTime : (System.Nullable<DateTime>)null;
+		private DateTime? SelectedDate => (comboBox.SelectedItem is ComboItem item && item.value is DateTime dateTime) ? dateTime : (DateTime?)null;
 		public override string PanelHeader
 		{
 			get { return ResourceStrings.GetString("Externalpanels.QuaneLio.Header"); }
@@ -31,11 +31,11 @@ namespace QuaneLio
 		{
 			InitializeComponent();
 			jbInit();
-			_sniperData = new PtaxDataSource();
+			_ptaxData = new PtaxDataSource();
 			// Subscribing in the constructor, before populate() calls Populate, means the first
 			// data load and table update both reach this panel.
-			_sniperData.SubscribeDataLoaded(PTAXDataLoaded);
-			_sniperData.SubscribeTableUpdated(onPTAXTableUpdated);
+			_ptaxData.SubscribeDataLoaded(PTAXDataLoaded);
+			_ptaxData.SubscribeTableUpdated(onPTAXTableUpdated);
 		}
 
 		public override void jbInit()
@@ -52,7 +52,7 @@ namespace QuaneLio
 			};
 			// Every change of selection rebuilds the table through recreate(), including
 			// selections made in code by loadComboBoxDates.
-			comboBox.SelectedIndexChanged += go;
+			comboBox.SelectedIndexChanged += comboBox_SelectedIndexChanged;
 
 			topPanel.Controls.Add(comboBox);
 
@@ -72,7 +72,7 @@ namespace QuaneLio
 		public override void populate()
 		{
 			base.populate();
-			_sniperData.Populate();
+			_ptaxData.Populate();
 			loadComboBoxDates();
 		}
 
@@ -82,12 +82,12 @@ namespace QuaneLio
 		/// </summary>
 		public override void destroy()
 		{
-			comboBox.SelectedIndexChanged -= go;
+			comboBox.SelectedIndexChanged -= comboBox_SelectedIndexChanged;
 
-			_sniperData.UnsubscribeDataLoaded(PTAXDataLoaded);
-			_sniperData.UnsubscribeTableUpdated(onPTAXTableUpdated);
+			_ptaxData.UnsubscribeDataLoaded(PTAXDataLoaded);
+			_ptaxData.UnsubscribeTableUpdated(onPTAXTableUpdated);
 
-			_sniperData.Dispose();
+			_ptaxData.Dispose();
 			base.destroy();
 		}
 
@@ -100,9 +100,9 @@ namespace QuaneLio
 			qtable.ClearTable();
 			comboBox.Items.Clear();
 
-			_sniperData.ClearCache();
+			_ptaxData.ClearCache();
 
-			_sniperData.Populate();
+			_ptaxData.Populate();
 			loadComboBoxDates();
 		}
 
@@ -139,7 +139,7 @@ namespace QuaneLio
 			loadComboBoxDates();
 		}
 
-		private void go(object sender, EventArgs e)
+		private void comboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			recreate();
 		}
@@ -159,9 +159,9 @@ namespace QuaneLio
 					if (qtable.GetRows()[i].Item is PtaxItem item)
 					{
 						item.SetValues(
-							_sniperData.GetCommercialValue(selectedDate.Value, item.DataType),
-							_sniperData.GetCasadoValue(selectedDate.Value, item.DataType),
-							_sniperData.GetFutureValue(selectedDate.Value, item.DataType));
+							_ptaxData.GetCommercialValue(selectedDate.Value, item.DataType),
+							_ptaxData.GetCasadoValue(selectedDate.Value, item.DataType),
+							_ptaxData.GetFutureValue(selectedDate.Value, item.DataType));
 
 						qtable.GetRows()[i].SetItem(item);
 					}
@@ -197,7 +197,7 @@ namespace QuaneLio
 
 			// Rows are built only when the cache has at least one entry for the date. Otherwise
 			// the table stays empty and shows the calculating message.
-			if (selectedDate != null && _sniperData.DataCache.TryGetValue(selectedDate.Value, out Dictionary<PointType, PtaxPointValues> data) && data.Count > 0)
+			if (selectedDate != null && _ptaxData.DataCache.TryGetValue(selectedDate.Value, out Dictionary<PointType, PtaxPointValues> data) && data.Count > 0)
 			{
 				foreach (Enum item in Enum.GetValues(typeof(PointType)))
 				{
@@ -207,17 +207,17 @@ namespace QuaneLio
 							continue;
 						else
 						{
-							PtaxItem fData = new PtaxItem(type, _sniperData.Instrument);
+							PtaxItem fData = new PtaxItem(type, _ptaxData.Instrument);
 							// Spread and future start as NaN, so they show blank. The table-update
 							// handler fills them in later.
-							fData.SetValues(_sniperData.GetCommercialValue(selectedDate.Value, type), double.NaN, double.NaN);
+							fData.SetValues(_ptaxData.GetCommercialValue(selectedDate.Value, type), double.NaN, double.NaN);
 
 							qtable.AddItem(fData);
 						}
 					}
 				}
 
-				_sniperData.Recalculate();
+				_ptaxData.Recalculate();
 				return;
 			}
 
