@@ -8,7 +8,7 @@ namespace QuaneLio
 	[Exportable]
 	public class QuaneLioPanel : UserControl, IExternalComponentInMainMenu
 	{
-		private QuaneLioContent panel2;
+		private QuaneLioContent quaneLioContent;
 		private System.ComponentModel.IContainer components;
 
 		public QuaneLioPanel()
@@ -16,9 +16,9 @@ namespace QuaneLio
 			InitializeComponent();
 			// Created after InitializeComponent so the content is added to a control already sized
 			// and docked to fill its host.
-			panel2 = new QuaneLioContent(AppContext.GetInstance());
-			this.Controls.Add(panel2);
-			panel2.Visible = true;
+			quaneLioContent = new QuaneLioContent(AppContext.GetInstance());
+			this.Controls.Add(quaneLioContent);
+			quaneLioContent.Visible = true;
 		}
 		
 		/// <summary>
@@ -58,7 +58,7 @@ namespace QuaneLio
 
 		public void Populate()
 		{
-			panel2.populate();
+			quaneLioContent.populate();
 		}
 
 		/// <summary>
@@ -67,12 +67,12 @@ namespace QuaneLio
 		/// </summary>
 		public void Localize(String newLocale)
 		{
-			panel2.Localize();
+			quaneLioContent.Localize();
 		}
 
 		public void ThemeChanged()
 		{
-			panel2.ThemeChanged();
+			quaneLioContent.ThemeChanged();
 		}
 
 		protected override void Dispose(bool disposing)
