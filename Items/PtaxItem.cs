@@ -14,7 +14,7 @@ namespace Items
 		internal PointType DataType;
 		private double Future;
 		private double Commercial;
-		private double? Cascado;
+		private double? Casado;
 
 		public string ItemId => DataType.ToString(); 
 
@@ -37,17 +37,17 @@ namespace Items
 		{
 			Future = Double.NaN;
 			Commercial = Double.NaN;
-			// Cascado has two empty states. null shows the N/A text, and NaN shows blank.
-			Cascado = Double.NaN;
+			// Casado has two empty states. null shows the N/A text, and NaN shows blank.
+			Casado = Double.NaN;
 			DataType = id;
 			this.instrument = instrument;
 		}
 
-		public void SetValues(double Commercial, double? Cascado, double Future)
+		public void SetValues(double Commercial, double? Casado, double Future)
 		{
 			this.Commercial = Commercial;
 			this.Future = Future;
-			this.Cascado = Cascado;
+			this.Casado = Casado;
 		}
 
 		public string getColumnLabel(int column, out object value)
@@ -81,10 +81,10 @@ namespace Items
 					if (DataType == PointType.ClosingDolarPrice || DataType == PointType.IndicativeRate)
 						return "";
 
-					if (Cascado == null)
+					if (Casado == null)
 						return ResourceStrings.GetString("general.N_A");
 
-					if (!Double.IsNaN(Cascado.Value))
+					if (!Double.IsNaN(Casado.Value))
 						return NumberFormatter.Format((double)value, 2);
 					else
 						return String.Empty;
@@ -105,7 +105,7 @@ namespace Items
 				case 2:
 					return Future;
 				case 3:
-					return Cascado;
+					return Casado;
 				default:
 					return null;
 			}
