@@ -22,7 +22,7 @@ namespace ContaBarras{
             SeparateWindow = false;
         }
 
-        [InputParameter(Runtime.Script.InputType.ComboBox, "Mostrar", 00)]
+        [InputParameter(Runtime.Script.InputType.ComboBox, "Mostrar", 0)]
         [ComboboxItem("Todas Barras", 0)]
         [ComboboxItem("Barras impares", 1)]
         [ComboboxItem("Barras pares", 2)]
